@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 
 namespace ImprovedXnaGame
 {
@@ -12,6 +11,34 @@ namespace ImprovedXnaGame
         EmpowerRadiance,
         ReturnHome,
         None
+    }
+
+    public enum ItemID
+    {
+        Spellbook,
+        UnicorniaDaily,
+        VioletFlask,
+        BlueFlask,
+        OrangeFlask,
+        GreenFlask,
+        CloverPhase1,
+        Writings,
+        Diamond1,
+        Diamond2,
+        MetalDoor,
+        Rope,
+        Pony_Twilight,
+        Pony_Applejack,
+        Pony_PinkiePie,
+        Pony_Rarity,
+        Pony_Fluttershy,
+        Pony_RainbowDash,
+        Instructions,
+        FinalDoor,
+        Monitor_Western,
+        Monitor_Northern,
+        Monitor_Eastern,
+        Monitor_Southern
     }
 
     /// <summary>

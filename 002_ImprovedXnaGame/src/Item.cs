@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 
 namespace ImprovedXnaGame
 {
@@ -24,7 +23,7 @@ namespace ImprovedXnaGame
             return Name;
         }
 
-        public Item(ItemID id, string name, string description, string[] permittedCommands = null)
+        public Item(ItemID id, string name, string description, params string[] permittedCommands)
         {
             this.Name = name;
             this.Description = description;
