@@ -66,7 +66,7 @@ namespace ImprovedXnaGame
                 {
                     if (Input.Length > 0) Input = Input.Substring(0, Input.Length - 1);
                 }
-                else if (!char.IsControl(e.Character))
+                else if (Library.FontConsoleNormal.Characters.Contains(e.Character))
                     Input += e.Character;
             };
         }
