@@ -33,8 +33,9 @@ namespace Cother
         {
             try
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-                using (FileStream stream = File.Create(FilePath))
+                string path = FilePath;
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                using (FileStream stream = File.Create(path))
                     Serializer.WriteObject(stream, game.SavedSession);
                 return true;
             }
