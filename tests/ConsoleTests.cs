@@ -21,6 +21,7 @@ namespace ImprovedXnaGame.Tests
             Assert.All(lines, l => Assert.True(Library.FontConsoleNormal.MeasureString(l).X <= ImprovedGame.rectConsoleTopInner.Width));
             Assert.Equal("", Game.Input);
             Assert.Equal(new[] { "begin" }, Game.Suggestions.Select(c => c.ToString()));
+            Assert.Single(Game.AvailableCommands.Intersect(Game.RecommendedCommands));
         }
 
         [Fact]

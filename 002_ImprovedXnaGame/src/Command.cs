@@ -30,7 +30,7 @@ namespace ImprovedXnaGame
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return TotalString.GetHashCode();
         }
         public override bool Equals(object obj)
         {
