@@ -184,10 +184,10 @@ Good luck saving Equestria from chaos!");
 					}
 					break;
 				case "inventory":
-					String thinc = "";
+					String itemNames = "";
 					foreach (Item item in Inventory)
-						thinc += Environment.NewLine + item.Name;
-					WriteLines("Your inventory:" + thinc);
+						itemNames += Environment.NewLine + item.Name;
+					WriteLines("Your inventory:" + itemNames);
 					break;
 				case "talk to":
 					if (commandItem != null)
@@ -877,14 +877,14 @@ The message he would want to pass on is that, no matter the difficulties Discord
 			WriteLines(desc, nograying);
 		}
 
-		public void WriteLines(String lines, Boolean nograying = false)
+		public void WriteLines(String text, Boolean nograying = false)
 		{
 			// Wraps the text into display lines for the console's inner rectangle and font.
 			// ConsoleTotalLines is advanced by exactly the number of lines appended, which keeps
 			// it equal to the length of ConsoleOutput.
-			var ls = Primitives.GetLines(lines, ImprovedGame.rectConsoleTopInner, Library.FontConsoleNormal);
-			ConsoleTotalLines += ls.Count;
-			ConsoleOutput.AddRange(ls);
+			var lines = Primitives.GetLines(text, ImprovedGame.rectConsoleTopInner, Library.FontConsoleNormal);
+			ConsoleTotalLines += lines.Count;
+			ConsoleOutput.AddRange(lines);
 			// nograying is passed through, so text written during a single command can be kept out
 			// of the greyed history.
 			ImprovedGame.Main.LinesAdded(nograying);
@@ -900,11 +900,11 @@ The message he would want to pass on is that, no matter the difficulties Discord
 			recommendedCommands = new List<Command>();
 			
 			Location location = this.CurrentLocation;
-			List<Command> spAv, spRec;
+			List<Command> specialAvailable, specialRecommended;
 
-			location.GetSpecialCommands(this, out spAv, out spRec);
-			availableCommands.AddRange(spAv);
-			recommendedCommands.AddRange(spRec);
+			location.GetSpecialCommands(this, out specialAvailable, out specialRecommended);
+			availableCommands.AddRange(specialAvailable);
+			recommendedCommands.AddRange(specialRecommended);
 
 			// Recommends the first spell step only between reading the spellbook and pouring the
 			// blue flask.
@@ -913,13 +913,13 @@ The message he would want to pass on is that, no matter the difficulties Discord
 
 			foreach (Item item in location.Items)
 			{
-				List<String> cds = new List<String>(item.PermittedCommands);
+				List<String> commandWords = new List<String>(item.PermittedCommands);
 				// "examine" is offered for every item, even when its PermittedCommands is empty.
 				// It is added to a copy so the item's own list is not changed.
-				cds.Add("examine");
-				foreach (String cd in cds)
+				commandWords.Add("examine");
+				foreach (String commandWord in commandWords)
 				{
-					Command cmd = new Command(cd, item);
+					Command cmd = new Command(commandWord, item);
 					availableCommands.Add(cmd);
 				}
 			}
@@ -953,47 +953,47 @@ The message he would want to pass on is that, no matter the difficulties Discord
 		/// </summary>
 		public Session()
 		{
-			Location location1 = new Location(LocationID.Splash, @"Welcome to Star Swirl's Parser-Based Pony Adventure. You and I will have much fun together - well, at least ''I'' will have fun. But you'll learn about me later. For now, type ""begin"" to start the adventure or ""restore"" to load your previous (futile) attempt. Command suggestions are always listed below the input box and you may scroll through them with arrow keys.
+			Location splash = new Location(LocationID.Splash, @"Welcome to Star Swirl's Parser-Based Pony Adventure. You and I will have much fun together - well, at least ''I'' will have fun. But you'll learn about me later. For now, type ""begin"" to start the adventure or ""restore"" to load your previous (futile) attempt. Command suggestions are always listed below the input box and you may scroll through them with arrow keys.
 
 Commands that work always are ""save"" to save your adventure to disk, ""help"" to get some more advice, ""look around"" to, you know, look around and ""exit"" to quit the game.
 
 So let's play, puny pony, and see if you have what it takes to defeat CHAOS!!!!");
 
-			Locations.Add(LocationID.Splash, location1);
+			Locations.Add(LocationID.Splash, splash);
 
-			Location location2 = new Location(LocationID.Laboratory, @"Around you is your laboratory. There is a number of magical and scientific instruments laying around. A spellbook lies on the table, a copy of Equestria Daily lies on the floor and a violet flask, a blue one, an orange one and a green one lie scattered around. A magical bowl is in the center of the room.");
-			location2.Items.Add(new Item(ItemID.Spellbook, "Spellbook", "It contains your most powerful spells, chief among them a spell to summon the avatar of friendship.", "read"));
-			location2.Items.Add(new Item(ItemID.UnicorniaDaily, "Equestria Daily Newspaper", "Headline: Chaos Storm unlike any seen before approaches Pegatlantis. You might want to \"read\" it.", "read"));
-			location2.Items.Add(new Item(ItemID.VioletFlask, "Violet Flask", "A vessel containing violet liquid. At some point, you might want to \"pour\" it into the bowl.", null));
-			location2.Items.Add(new Item(ItemID.BlueFlask, "Blue Flask", "A vessel containing blue liquid. At some point, you might want to \"pour\" it into the bowl.", null));
-			location2.Items.Add(new Item(ItemID.OrangeFlask, "Orange Flask", "A vessel containing orange liquid. At some point, you might want to \"pour\" it into the bowl.", null));
-			location2.Items.Add(new Item(ItemID.GreenFlask, "Green Flask", "A vessel containing green liquid. At some point, you might want to \"pour\" it into the bowl.", null));
-			location2.Items.Add(new Item(ItemID.CloverPhase1, "Clover the Clever", "Your faithful student, Clover the Clever. I think she is jealous of you. Be prudent around her.", null));
+			Location laboratory = new Location(LocationID.Laboratory, @"Around you is your laboratory. There is a number of magical and scientific instruments laying around. A spellbook lies on the table, a copy of Equestria Daily lies on the floor and a violet flask, a blue one, an orange one and a green one lie scattered around. A magical bowl is in the center of the room.");
+			laboratory.Items.Add(new Item(ItemID.Spellbook, "Spellbook", "It contains your most powerful spells, chief among them a spell to summon the avatar of friendship.", "read"));
+			laboratory.Items.Add(new Item(ItemID.UnicorniaDaily, "Equestria Daily Newspaper", "Headline: Chaos Storm unlike any seen before approaches Pegatlantis. You might want to \"read\" it.", "read"));
+			laboratory.Items.Add(new Item(ItemID.VioletFlask, "Violet Flask", "A vessel containing violet liquid. At some point, you might want to \"pour\" it into the bowl.", null));
+			laboratory.Items.Add(new Item(ItemID.BlueFlask, "Blue Flask", "A vessel containing blue liquid. At some point, you might want to \"pour\" it into the bowl.", null));
+			laboratory.Items.Add(new Item(ItemID.OrangeFlask, "Orange Flask", "A vessel containing orange liquid. At some point, you might want to \"pour\" it into the bowl.", null));
+			laboratory.Items.Add(new Item(ItemID.GreenFlask, "Green Flask", "A vessel containing green liquid. At some point, you might want to \"pour\" it into the bowl.", null));
+			laboratory.Items.Add(new Item(ItemID.CloverPhase1, "Clover the Clever", "Your faithful student, Clover the Clever. I think she is jealous of you. Be prudent around her.", null));
 
-			Locations.Add(LocationID.Laboratory, location2);
+			Locations.Add(LocationID.Laboratory, laboratory);
 
-			Location location3 = new Location(LocationID.Outside, @"You are outside your home, Clover standing next to you. Three unicorn villages are in sight, as always, but a massive black cloud with roiling thunderstorms approaches from the east and will arrive over the first village in a matter of minutes. The villagers have already put up a force field but you suspect it won't hold.
+			Location outside = new Location(LocationID.Outside, @"You are outside your home, Clover standing next to you. Three unicorn villages are in sight, as always, but a massive black cloud with roiling thunderstorms approaches from the east and will arrive over the first village in a matter of minutes. The villagers have already put up a force field but you suspect it won't hold.
 
 ""What can we do, Star?"" asks Clover, ""there must be something.""");
 
-			Locations.Add(LocationID.Outside, location3);
+			Locations.Add(LocationID.Outside, outside);
 
-			Location location4 = new Location(LocationID.DarkCave, @"You are inside a dark cave. It's pitch black around here, but you know Clover was not teleported along. You are alone.");
+			Location darkCave = new Location(LocationID.DarkCave, @"You are inside a dark cave. It's pitch black around here, but you know Clover was not teleported along. You are alone.");
 
-			Locations.Add(LocationID.DarkCave, location4);
+			Locations.Add(LocationID.DarkCave, darkCave);
 
-			Location location5 = new Location(LocationID.LavaRoom, @"You are in a huge room. A lava river, about five meters wide, separates the two parts of the room. On the other side, there is a strong, but open door. The passage behind leads further downstairs.");
-			location5.Items.Add(new Item(ItemID.Pony_Twilight, "Twilight Sparkle", "A violet unicorn from the future. She looks smart and might be able to give you advice.", "talk to"));
-			location5.Items.Add(new Item(ItemID.Pony_Applejack, "Applejack", "An orange earth pony from the future. She looks like she could jump over the river without help of magic.", "talk to"));
-			location5.Items.Add(new Item(ItemID.Pony_PinkiePie, "Pinkie Pie", "A pink earth pony from the future. A little hyperactive.", "talk to"));
-			location5.Items.Add(new Item(ItemID.Pony_Rarity, "Rarity", "A white unicorn from the future. She doesn't look like much of a help in this scenario.", "talk to"));
-			location5.Items.Add(new Item(ItemID.Pony_Fluttershy, "Fluttershy", "A yellow pegasus from the future. You worry she might not be brave enough to fly across the river.", "talk to"));
-			location5.Items.Add(new Item(ItemID.Pony_RainbowDash, "Rainbow Dash", "A cyan pegasus from the future. On her own and in this heat, she won't be able to fly everypony across the river, though she should be able to fly over easily herself.", "talk to"));
+			Location lavaRoom = new Location(LocationID.LavaRoom, @"You are in a huge room. A lava river, about five meters wide, separates the two parts of the room. On the other side, there is a strong, but open door. The passage behind leads further downstairs.");
+			lavaRoom.Items.Add(new Item(ItemID.Pony_Twilight, "Twilight Sparkle", "A violet unicorn from the future. She looks smart and might be able to give you advice.", "talk to"));
+			lavaRoom.Items.Add(new Item(ItemID.Pony_Applejack, "Applejack", "An orange earth pony from the future. She looks like she could jump over the river without help of magic.", "talk to"));
+			lavaRoom.Items.Add(new Item(ItemID.Pony_PinkiePie, "Pinkie Pie", "A pink earth pony from the future. A little hyperactive.", "talk to"));
+			lavaRoom.Items.Add(new Item(ItemID.Pony_Rarity, "Rarity", "A white unicorn from the future. She doesn't look like much of a help in this scenario.", "talk to"));
+			lavaRoom.Items.Add(new Item(ItemID.Pony_Fluttershy, "Fluttershy", "A yellow pegasus from the future. You worry she might not be brave enough to fly across the river.", "talk to"));
+			lavaRoom.Items.Add(new Item(ItemID.Pony_RainbowDash, "Rainbow Dash", "A cyan pegasus from the future. On her own and in this heat, she won't be able to fly everypony across the river, though she should be able to fly over easily herself.", "talk to"));
 
-			Locations.Add(LocationID.LavaRoom, location5);
+			Locations.Add(LocationID.LavaRoom, lavaRoom);
 
-			Location location6 = new Location(LocationID.FinalDoor, @"You stand in front of a massive solid gate made from an unrecognizable material. A keypad is engraved in the gate and there are some instructions next to it.");
-			location6.Items.Add(new Item(ItemID.Instructions, "Instructions", @"To gain access to the Narrative Core, you must unlock all six doors. If you make a mistake, make sure to press the Reset button.
+			Location finalDoor = new Location(LocationID.FinalDoor, @"You stand in front of a massive solid gate made from an unrecognizable material. A keypad is engraved in the gate and there are some instructions next to it.");
+			finalDoor.Items.Add(new Item(ItemID.Instructions, "Instructions", @"To gain access to the Narrative Core, you must unlock all six doors. If you make a mistake, make sure to press the Reset button.
 
 button 1: trap
 button 2: unlocks lock 4, locks door 5
@@ -1011,34 +1011,34 @@ button 13: trap
 button 14: unlocks door 1, locks door 2
 button 15: unlocks door 5, locks door 6
 button 16: reset (locks all doors)", null));
-			location6.Items.Add(new Item(ItemID.FinalDoor, "Gate", "You cannot bypass the gate in any way except by solving the instructions puzzle. It is made from an alloy of indestructible metal you have not seen before.", null));
+			finalDoor.Items.Add(new Item(ItemID.FinalDoor, "Gate", "You cannot bypass the gate in any way except by solving the instructions puzzle. It is made from an alloy of indestructible metal you have not seen before.", null));
 
-			Locations.Add(LocationID.FinalDoor, location6);
+			Locations.Add(LocationID.FinalDoor, finalDoor);
 
-			Location location7 = new Location(LocationID.NarrativeCore, @"You stand in a medium-sized oval room with four colorful screens. As you watch the images, you realize these are four different futures, four different ways the life in Equestria may continue and it is you, a single pony, cut off from the surface, who must decide what shall come to pass. 
+			Location narrativeCore = new Location(LocationID.NarrativeCore, @"You stand in a medium-sized oval room with four colorful screens. As you watch the images, you realize these are four different futures, four different ways the life in Equestria may continue and it is you, a single pony, cut off from the surface, who must decide what shall come to pass. 
 
 The storms of chaos and Discord will be eliminated in every future but still, each way is fundamentally different from all other. Choose carefully, for the fate of Equestria is in your hooves.
 
 Using the ""save"" command might also be appropriate at this time.");
-			location7.Items.Add(new Item(ItemID.Monitor_Western, "West Screen", @"Viewed Future:
+			narrativeCore.Items.Add(new Item(ItemID.Monitor_Western, "West Screen", @"Viewed Future:
 You expend your lifeforce to lock down the timeline forever! The narrative, from now, will be fixed. Time travel and time stopping will not ever be possible again, not even Discord will be able to use them, because while he's outside the logic, he still has to obey the rules of storyline.
 
 Without the power to travel through time, Discord will be isolated and weak. In the future, Twilight Sparkle and her Ponyville friends will encase him in stone and life in Equestria will continue with harmony.
 
 Star Swirl the Bearded wing will never be constructed because time spells will not exist but a statue representing Sacrifice with your likeness will be erected in Canterlot Gardens.", null));
-			location7.Items.Add(new Item(ItemID.Monitor_Northern, "North Screen", @"Viewed Future:
+			narrativeCore.Items.Add(new Item(ItemID.Monitor_Northern, "North Screen", @"Viewed Future:
 You expend your lifeforce to reach beyond the existing narrative and call upon Princess Celestia and Princess Luna to come sooner than predicted. Elements of Harmony will be used simultaneously in your time and in the future (insofar as the word ""simultaneously"" makes sense in the context) to exile Discord forever.
 
 In addition, the premature arrival of the royal pony sisters will bring harmony and friendship to Equestria hundreds of years prior to the original timeline. On the other hand, this also means Luna will be exiled to the moon much earlier and her imprisonment will last that much longer.
 
 Your heroic sacrifice and instrumental role in the defeat of Discord shall be immortalized when your name will be given to one of the most secure sections of the Canterlot Archives - the Star Swirl the Bearded wing.", null));
-			location7.Items.Add(new Item(ItemID.Monitor_Eastern, "East Screen", @"Viewed Future:
+			narrativeCore.Items.Add(new Item(ItemID.Monitor_Eastern, "East Screen", @"Viewed Future:
 You transfer your lifeforce to Radiance, the personification of Friendship and so empower her to descend to Equestria in flesh. As friendship is much stronger than discord, she will defeat Discord immediately and restore happiness across the land.
 
 However, the royal pony sisters will never become rulers of Equestria as Radiance assumes the position herself in the name of greater good. Her awesome powers will enforce the ideals of Harmony - friendship, kindness, generosity, laughter, loyalty and honesty - upon everypony and it will become physically impossible to act or think against these principles.
 
 Time spells will be forbidden in the interest of preserving the status quo of bliss, but your name will be forever remembered as the name of the hero who ushered Equestria into a new golden era.", null));
-			location7.Items.Add(new Item(ItemID.Monitor_Southern, "South Screen", @"Viewed Future:
+			narrativeCore.Items.Add(new Item(ItemID.Monitor_Southern, "South Screen", @"Viewed Future:
 You refuse to choose a future of Equestria - that responsibility should not fall to a single pony. Instead, you request the Narrative Core to transport you to your laboratory.
 
 You will lose interest in higher magical research and in saving Equestria from Chaos. Instead, you will seek personal happiness. Clover the Clever will introduce you to the world and you will make many friends, ponies, who will make your life complete. You will live a full life but you will never come to terms with the fact that you chose personal gain over the good of Equestria.
@@ -1047,17 +1047,17 @@ Discord will eventually be defeated by Twilight and her pony friends in the futu
 
 Your name will be immortalized in the history books as an inventor of tens of spells per year until, inexplicably, your scientific career came to an end. This is the canonical Friendship is Magic narrative.", null));
 
-			Locations.Add(LocationID.NarrativeCore, location7);
+			Locations.Add(LocationID.NarrativeCore, narrativeCore);
 			
-			Location location8 = new Location(LocationID.FinalChoice, @"You have chosen a future. If you are truly sure this is how you want this adventure to end, cast a fateseal spell. Otherwise, type ""change my choice"".");
+			Location finalChoice = new Location(LocationID.FinalChoice, @"You have chosen a future. If you are truly sure this is how you want this adventure to end, cast a fateseal spell. Otherwise, type ""change my choice"".");
 
-			Locations.Add(LocationID.FinalChoice, location8);
+			Locations.Add(LocationID.FinalChoice, finalChoice);
 
 			// Left empty on purpose, because GetLocationDescription supplies the whole ending
 			// text.
-			Location location9 = new Location(LocationID.TheEnd, "");
+			Location theEnd = new Location(LocationID.TheEnd, "");
 
-			Locations.Add(LocationID.TheEnd, location9);
+			Locations.Add(LocationID.TheEnd, theEnd);
 		}
 	}
 }
