@@ -146,30 +146,29 @@ Good luck saving Equestria from chaos!");
 					WriteLines(GetLocationDescription(CurrentLocation));
 					break;
 				case "examine":
-					if (c.CommandObject is Item)
+					if (commandItem != null)
 					{
-						Item i = c.CommandObject as Item;
-						WriteLines(i.Description);
+						WriteLines(commandItem.Description);
 						// Examining the plain diamond turns the same Item into Diamond2 and gives
 						// it "pick up". Only Diamond2 in the inventory lets "break" open the metal
 						// door, so the diamond must be examined before it can be picked up.
-						if (i.ID == ItemID.Diamond1)
+						if (commandItem.ID == ItemID.Diamond1)
 						{
-							i.ID = ItemID.Diamond2;
-							i.Name = "Glittering Diamond";
-							i.Description = "It is a hard, beautiful and expensive diamond. I think you should eat it so the greedy unicorns won't take it away from you.";
-							i.PermittedCommands = new List<String>(new[] { "eat", "pick up" });
+							commandItem.ID = ItemID.Diamond2;
+							commandItem.Name = "Glittering Diamond";
+							commandItem.Description = "It is a hard, beautiful and expensive diamond. I think you should eat it so the greedy unicorns won't take it away from you.";
+							commandItem.PermittedCommands = new List<String>(new[] { "eat", "pick up" });
 						}
 						// Examining a screen unlocks that screen's choice command. The Contains
 						// check keeps repeated examines from adding the command twice.
-						if (i.ID == ItemID.Monitor_Western && !i.PermittedCommands.Contains("Lockdown Time - choose"))
-							i.PermittedCommands.Add("Lockdown Time - choose");
-						if (i.ID == ItemID.Monitor_Northern && !i.PermittedCommands.Contains("Call in Celestia - choose"))
-							i.PermittedCommands.Add("Call in Celestia - choose");
-						if (i.ID == ItemID.Monitor_Eastern && !i.PermittedCommands.Contains("Empower Radiance - choose"))
-							i.PermittedCommands.Add("Empower Radiance - choose");
-						if (i.ID == ItemID.Monitor_Southern && !i.PermittedCommands.Contains("Return Home - choose"))
-							i.PermittedCommands.Add("Return Home - choose");
+						if (commandItem.ID == ItemID.Monitor_Western && !commandItem.PermittedCommands.Contains("Lockdown Time - choose"))
+							commandItem.PermittedCommands.Add("Lockdown Time - choose");
+						if (commandItem.ID == ItemID.Monitor_Northern && !commandItem.PermittedCommands.Contains("Call in Celestia - choose"))
+							commandItem.PermittedCommands.Add("Call in Celestia - choose");
+						if (commandItem.ID == ItemID.Monitor_Eastern && !commandItem.PermittedCommands.Contains("Empower Radiance - choose"))
+							commandItem.PermittedCommands.Add("Empower Radiance - choose");
+						if (commandItem.ID == ItemID.Monitor_Southern && !commandItem.PermittedCommands.Contains("Return Home - choose"))
+							commandItem.PermittedCommands.Add("Return Home - choose");
 					}
 					break;
 				case "pick up":
@@ -354,10 +353,9 @@ As Clover pours in the violet liquid, the solution begins to sparkle.");
 					}
 					break;
 				case "read":
-					if (c.CommandObject is Item)
+					if (commandItem != null)
 					{
-						Item item = c.CommandObject as Item;
-						if (item.ID == ItemID.UnicorniaDaily)
+						if (commandItem.ID == ItemID.UnicorniaDaily)
 						{
 							WriteLines(@"Equestria Daily: Chaos Storm unlike any seen before approaches Pegatlantis.
 
@@ -369,7 +367,7 @@ Our specialist on harmony, Mr. Allegro, says that this defies all logic. Discord
 
 All ponies near the storm are requested to stay at homes and not panic.");
 						}
-						if (item.ID == ItemID.Spellbook)
+						if (commandItem.ID == ItemID.Spellbook)
 						{
 							WriteLines(@"To summon the avatar of friendship, follow these steps in this exact order:
 
@@ -858,7 +856,7 @@ He was like a father to me. The first half of his life, he dedicated to magical 
 The message he would want to pass on is that, no matter the difficulties Discord's rule imposes, you may live a good life regardless of your choice, whether you dedicate it to ""pushing the boundaries of knowledge"" or you live it as a simple pony. But in these times, whatever you choose, remember to keep the Fire of Friendship strong, as Star Swirl had always done.""";
 							break;
 					}
-					s = s = s + Environment.NewLine + Environment.NewLine + @"THE END" + Environment.NewLine + Environment.NewLine + @"Thank you for playing Star Swirl's Parser-Based Pony Adventure. I hope you enjoyed it. Please send me any feedback either via My Little Game Jam or to feedback@game.example.";
+					s = s + Environment.NewLine + Environment.NewLine + @"THE END" + Environment.NewLine + Environment.NewLine + @"Thank you for playing Star Swirl's Parser-Based Pony Adventure. I hope you enjoyed it. Please send me any feedback either via My Little Game Jam or to feedback@game.example.";
 					break;
 				default:
 					break;
@@ -873,8 +871,7 @@ The message he would want to pass on is that, no matter the difficulties Discord
 		public void EnterLocation(Location location, Boolean nograying = false)
 		{
 			this.CurrentLocation = location;
-			var desc = GetLocationDescription(this.CurrentLocation);
-			WriteLines(desc, nograying);
+			WriteLines(GetLocationDescription(this.CurrentLocation), nograying);
 		}
 
 		public void WriteLines(String text, Boolean nograying = false)
@@ -918,10 +915,7 @@ The message he would want to pass on is that, no matter the difficulties Discord
 				// It is added to a copy so the item's own list is not changed.
 				commandWords.Add("examine");
 				foreach (String commandWord in commandWords)
-				{
-					Command cmd = new Command(commandWord, item);
-					availableCommands.Add(cmd);
-				}
+					availableCommands.Add(new Command(commandWord, item));
 			}
 			if (Flag_DoorDestroyed && !Flag_ThoughtUpon1)
 				availableCommands.Add(new Command("think upon Clover"));
